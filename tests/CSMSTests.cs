@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+namespace uSMS
+{
+    // CSMS as MainForm uses it, on the stand-in phone of stubs/, started on a link of its own.
+    public class CSMSTests : IDisposable
+    {
+        string link = Path.Combine(Path.GetTempPath(), "uSMS-" + Guid.NewGuid().ToString("N"));
+        Process phone;
+
+        CSMS connect(string arguments)
+        {
+            string stubs = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/phone");
+            phone = Process.Start(new ProcessStartInfo("bash", stubs + " " + link + " " + arguments) { UseShellExecute = false });
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(link), 20000));
+            return new CSMS(link);
+        }
+        public void Dispose()
+        {
+            phone.Kill();
+            File.Delete(link);
+        }
+        [Fact]
+        public void ConnectsAndAsksPhoneInformation()
+        {
+            CSMS sms = connect("4512345678 +4540390000 Acme M1");
+            List<string> infos = new List<string>();
+            sms.InfoRecived += delegate(object source, CSMS.phoneInfo infoType, string info) { infos.Add(infoType + " " + info); };
+            Assert.True(SpinWait.SpinUntil(() => sms.canRecive, 5000));
+            sms.ask_model();
+            sms.ask_smsc();
+            Assert.True(SpinWait.SpinUntil(() => infos.Count == 4, 5000));
+            Assert.Equal(new[] { "canRecive true", "manufacturer Acme", "model M1", "smsc 4540390000" }, infos);
+            Assert.Equal("Acme M1 4540390000", sms.brand + " " + sms.model + " " + sms.smsc);
+        }
+    }
+}
