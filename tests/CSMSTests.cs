@@ -38,5 +38,15 @@ namespace uSMS
             Assert.Equal(new[] { "canRecive true", "manufacturer Acme", "model M1", "smsc 4540390000" }, infos);
             Assert.Equal("Acme M1 4540390000", sms.brand + " " + sms.model + " " + sms.smsc);
         }
+        [Fact]
+        public void SendsAnSms()
+        {
+            CSMS sms = connect("4512345678");
+            sms.ask_smsc();
+            Assert.True(SpinWait.SpinUntil(() => sms.smsc != "", 5000));
+            sms.Senddata(new PDUencoder().GetPDU(sms.smsc, "+4798765432", "Hello there") + (char)26);
+            Assert.True(sms.sendBusy);
+            Assert.True(SpinWait.SpinUntil(() => !sms.sendBusy, 5000));
+        }
     }
 }
