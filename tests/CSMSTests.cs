@@ -48,5 +48,16 @@ namespace uSMS
             Assert.True(sms.sendBusy);
             Assert.True(SpinWait.SpinUntil(() => !sms.sendBusy, 5000));
         }
+        [Fact]
+        public void ReceivesAnSmsSentToItsOwnNumber()
+        {
+            // An odd number of digits: the F filler on the way out and back.
+            CSMS sms = connect("451234567");
+            string received = null;
+            sms.recivedMsg += delegate(object source, string msg, string fromNr) { received = fromNr + ": " + msg; };
+            sms.Senddata(new PDUencoder().GetPDU(sms.smsc, "451234567", "Ping 2 £@") + (char)26);
+            Assert.True(SpinWait.SpinUntil(() => received != null, 5000));
+            Assert.Equal("451234567: Ping 2 £@", received);
+        }
     }
 }
