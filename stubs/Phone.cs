@@ -37,22 +37,28 @@ class Phone
         int pduOctets = -1, reference = 0, c;
         while ((c = input.ReadByte()) >= 0)
         {
-            output.WriteByte((byte)c);
-            output.Flush();
             if (c == '\n') continue;
-            if (pduOctets >= 0 && c == 26)
+            if (c != (pduOctets >= 0 ? 26 : '\r'))
             {
-                string pdu = line.ToString().Trim().ToUpper();
-                line.Length = 0;
+                line.Append((char)c);
+                continue;
+            }
+            // ATE1: the line is echoed whole, as one write.
+            Write(line.ToString() + (char)c);
+            string command = line.ToString().Trim().ToUpper();
+            line.Length = 0;
+            if (pduOctets >= 0)
+            {
+                string pdu = command;
                 int smscOctets = Convert.ToInt32(pdu.Substring(0, 2), 16) + 1;
                 string tpdu = pdu.Substring(smscOctets * 2);
-                if (tpdu.Length != pduOctets * 2)
+                bool wrongLength = tpdu.Length != pduOctets * 2;
+                pduOctets = -1;
+                if (wrongLength)
                 {
                     Say("+CMS ERROR: 304");
-                    pduOctets = -1;
                     continue;
                 }
-                pduOctets = -1;
                 // SMS-SUBMIT: first octet, TP-MR, TP-DA, then TP-PID, TP-DCS, TP-UDL, TP-UD.
                 int digits = Convert.ToInt32(tpdu.Substring(4, 2), 16);
                 string address = tpdu.Substring(4, 4 + (digits + 1) / 2 * 2);
@@ -66,13 +72,6 @@ class Phone
                 Say("+CMTI: \"SM\"," + stored.Count);
                 continue;
             }
-            if (c != '\r' || pduOctets >= 0)
-            {
-                line.Append((char)c);
-                continue;
-            }
-            string command = line.ToString().Trim().ToUpper();
-            line.Length = 0;
             int index;
             if (command == "") continue;
             if (command == "AT" || command.StartsWith("AT+CNMI=") || command == "AT+CMGF=0") Say("OK");
@@ -94,7 +93,11 @@ class Phone
                     Say("+CMGR: 0,," + (pdu.Length / 2 - smscOctets) + "\r\n" + pdu, "OK");
                 }
             }
-            else if (command.StartsWith("AT+CMGS=") && int.TryParse(command.Substring(8), out pduOctets)) Write("\r\n> ");
+            else if (command.StartsWith("AT+CMGS=") && int.TryParse(command.Substring(8), out index))
+            {
+                pduOctets = index;
+                Write("\r\n> ");
+            }
             else Say("ERROR");
         }
     }
