@@ -43,7 +43,7 @@ namespace uSMS
             info.Text = sms.brand + " " + sms.model + "  SMSC: " + sms.smsc + "  Can receive: " + sms.canRecive;
         }
         // CSMS raises its events on the port's thread.
-        void sms_InfoRecived(object source, CSMS.phoneInfo infoType, string text)
+        void sms_InfoRecived(object source, CSMS.phoneInfo infoType, string info)
         {
             BeginInvoke(new MethodInvoker(showInfo));
         }
