@@ -24,6 +24,7 @@ namespace uSMS
         {
             phone.Kill();
             File.Delete(link);
+            File.Delete(link + "p");
         }
         [Fact]
         public void ConnectsAndAsksPhoneInformation()
@@ -58,6 +59,21 @@ namespace uSMS
             sms.Senddata(new PDUencoder().GetPDU(sms.smsc, "451234567", "Ping 2 £@") + (char)26);
             Assert.True(SpinWait.SpinUntil(() => received != null, 5000));
             Assert.Equal("451234567: Ping 2 £@", received);
+        }
+        [Fact]
+        public void FetchesAMessageWhoseNotificationComesInTwoReads()
+        {
+            // The test plays the phone on a bare pty pair, so +CMTI can come in two writes.
+            phone = Process.Start(new ProcessStartInfo("socat", "PTY,link=" + link + ",raw,echo=0 PTY,link=" + link + "p,raw,echo=0") { UseShellExecute = false });
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(link + "p"), 20000));
+            CSMS sms = new CSMS(link);
+            System.IO.Ports.SerialPort other = new System.IO.Ports.SerialPort(link + "p");
+            other.Open();
+            other.Write("\r\n+CMTI: \"SM\"");
+            Thread.Sleep(300);
+            other.Write(",3\r\n");
+            other.ReadTimeout = 5000;
+            other.ReadTo("AT+CMGR=3");
         }
     }
 }
